@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Resources;
 using System.Windows;
-using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
