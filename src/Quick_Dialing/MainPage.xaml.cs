@@ -334,10 +334,9 @@ namespace Quick_Dialing
         {
             LoadTbk.Text = Resouces.AppResources.TextBlockLoadRecord;
             ProcStackp.Visibility = System.Windows.Visibility.Visible;
-            // Records are sorted by Time in descending order. Time is stored as a string from
-            // DateTime.Now.ToString(), so the order follows string comparison, not true
-            // chronology.
-            var result = from a in (from todo in toDoDB.Records select todo) orderby a.Time descending select a;//倒序排列 
+            // Records come newest first: RecordID grows with each insert, while Time is text that
+            // would not sort by date.
+            var result = from a in (from todo in toDoDB.Records select todo) orderby a.RecordID descending select a;//倒序排列 
 
             // This guards against being called before OnNavigatedTo has created the collection.
             if (RecordsList == null)

@@ -210,8 +210,8 @@ namespace Quick_Dialing
         }
 
         /// <summary>
-        /// Time is stored as a plain string column, so any ordering or grouping by time follows the
-        /// text and not a date value.
+        /// Time is stored as a plain string column; the history is ordered by RecordID, not by this
+        /// text.
         /// </summary>
         [Column]
         public string Time
