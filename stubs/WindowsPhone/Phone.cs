@@ -50,7 +50,7 @@ namespace WindowsPhone
             {
                 while (ex is TargetInvocationException && ex.InnerException != null)
                     ex = ex.InnerException;
-                var args = new ApplicationUnhandledExceptionEventArgs(ex);
+                var args = new ApplicationUnhandledExceptionEventArgs();
                 Application.Current?.RaiseUnhandledException(args);
                 if (!args.Handled)
                 {
@@ -89,7 +89,7 @@ namespace WindowsPhone
         {
             Touch(() =>
             {
-                (frame.Content as PhoneApplicationPage)?.OnNavigatedFrom(new System.Windows.Navigation.NavigationEventArgs(null));
+                (frame.Content as PhoneApplicationPage)?.OnNavigatedFrom(new System.Windows.Navigation.NavigationEventArgs());
                 PhoneApplicationService.Current.RaiseClosing();
             });
             Closed = true;

@@ -8,16 +8,11 @@ using System.Windows.Navigation;
 
 namespace System.Windows.Navigation
 {
-    public class NavigationEventArgs : EventArgs
-    {
-        public NavigationEventArgs(Uri uri) { Uri = uri; }
-        public Uri Uri { get; private set; }
-    }
+    public class NavigationEventArgs : EventArgs { }
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        public NavigationFailedEventArgs(Uri uri, Exception exception) { Uri = uri; Exception = exception; }
-        public Uri Uri { get; private set; }
+        public NavigationFailedEventArgs(Exception exception) { Exception = exception; }
         public Exception Exception { get; private set; }
         public bool Handled { get; set; }
     }
@@ -39,7 +34,6 @@ namespace Microsoft.Phone.Controls
     {
         public ApplicationBar ApplicationBar { get; set; }
         public NavigationService NavigationService { get; internal set; }
-        internal Uri Uri;
 
         protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
 
@@ -60,7 +54,7 @@ namespace Microsoft.Phone.Controls
             var xaml = Xaml.Read(source);
             if (xaml == null)
             {
-                var failed = new NavigationFailedEventArgs(source, new InvalidOperationException("No page at " + source));
+                var failed = new NavigationFailedEventArgs(new InvalidOperationException("No page at " + source));
                 NavigationFailed?.Invoke(this, failed);
                 if (!failed.Handled)
                     throw failed.Exception;
@@ -71,9 +65,8 @@ namespace Microsoft.Phone.Controls
             if (Content is PhoneApplicationPage old)
             {
                 backStack.Push(old);
-                old.OnNavigatedFrom(new NavigationEventArgs(source));
+                old.OnNavigatedFrom(new NavigationEventArgs());
             }
-            page.Uri = source;
             Show(page);
             return true;
         }
@@ -82,7 +75,7 @@ namespace Microsoft.Phone.Controls
         internal void GoBack()
         {
             var page = backStack.Pop();
-            ((PhoneApplicationPage)Content).OnNavigatedFrom(new NavigationEventArgs(page.Uri));
+            ((PhoneApplicationPage)Content).OnNavigatedFrom(new NavigationEventArgs());
             Show(page);
         }
 
@@ -90,7 +83,7 @@ namespace Microsoft.Phone.Controls
         {
             page.NavigationService = new NavigationService(this);
             Content = page;
-            var e = new NavigationEventArgs(page.Uri);
+            var e = new NavigationEventArgs();
             Navigated?.Invoke(this, e);
             page.OnNavigatedTo(e);
             page.RaiseLoaded();
@@ -111,7 +104,7 @@ namespace Microsoft.Phone.Controls
 
 namespace Microsoft.Phone.Shell
 {
-    public enum IdleDetectionMode { Enabled, Disabled }
+    public enum IdleDetectionMode { Disabled }
 
     public class LaunchingEventArgs : EventArgs { }
 

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Microsoft.Phone.Tasks
 {
-    public enum TaskResult { None, OK, Cancel }
+    public enum TaskResult { OK, Cancel }
 
     public class TaskEventArgs : EventArgs
     {
