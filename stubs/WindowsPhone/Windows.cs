@@ -59,16 +59,10 @@ namespace System.Windows
         internal void RaiseLoaded() => Loaded?.Invoke(this, new RoutedEventArgs());
     }
 
-    /// <summary>Keys that it does not hold fall back to the phone's theme.</summary>
+    /// <summary>The app's pages hold no resources of their own, so each key falls back to the phone's theme.</summary>
     public class ResourceDictionary
     {
-        readonly Dictionary<object, object> entries = new Dictionary<object, object>();
-
-        public object this[object key]
-        {
-            get => entries.TryGetValue(key, out var value) ? value : Phone.ThemeResource(key as string);
-            set => entries[key] = value;
-        }
+        public object this[object key] => Phone.ThemeResource(key as string);
     }
 
     public class Application
