@@ -195,6 +195,9 @@ namespace Quick_Dialing
                 LoadTbk.Text = Resouces.AppResources.TextDeleting;
                 // Rows are deleted in the database and the list is cleared afterwards, so the
                 // screen is emptied only after the deletes were submitted.
+                // A call still pending from btnCall_Click is submitted first, so that the query
+                // below finds it and it is deleted with the rest.
+                toDoDB.SubmitChanges();
                 foreach (Record r in from r in toDoDB.Records select r)
                 {
                     toDoDB.Records.DeleteOnSubmit(r);
@@ -221,10 +224,12 @@ namespace Quick_Dialing
                 BinaryWriter writer;
                 foreach (Microsoft.Phone.UserData.Contact c in e.Results)
                 {
-                    if (c.GetPicture() != null)
+                    Stream picture = c.GetPicture();
+                    if (picture != null)
                     {//将联系人图片写入 
-                        data = new byte[c.GetPicture().Length];
-                        c.GetPicture().Read(data, 0, (int)c.GetPicture().Length);
+                        data = new byte[picture.Length];
+                        picture.Read(data, 0, (int)picture.Length);
+                        picture.Close();
                         try
                         {
                             // The file name is the contact's display name. Two contacts with the
@@ -237,6 +242,7 @@ namespace Quick_Dialing
                         catch (Exception ex)
                         {
                             MessageBox.Show(ex.Message);
+                            picture = null;
                         }
                     }
                     // Each phone number of a contact becomes its own Person row with the same name
@@ -250,19 +256,19 @@ namespace Quick_Dialing
                         contact.PersonName = c.DisplayName;
                         contact.MobileNumber = phoneNumber[0].PhoneNumber;
                         // The stored path must match the name used when the picture was written
-                        // above. If there is no picture, the current placeholder image is used
-                        // instead.
-                        contact.Pic_uri = c.GetPicture() != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
+                        // above. If there is no picture, or it could not be written, the current
+                        // placeholder image is used instead.
+                        contact.Pic_uri = picture != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
 
                         Person contactMobile = new Person();
                         contactMobile.PersonName = c.DisplayName;
                         contactMobile.MobileNumber = phoneNumber[1].PhoneNumber;
-                        contactMobile.Pic_uri = c.GetPicture() != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
+                        contactMobile.Pic_uri = picture != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
 
                         Person contactWork = new Person();
                         contactWork.PersonName = c.DisplayName;
                         contactWork.MobileNumber = phoneNumber[2].PhoneNumber;
-                        contactWork.Pic_uri = c.GetPicture() != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
+                        contactWork.Pic_uri = picture != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
                         //创建三个联系人实体BindingPerson 
                         PersonEntity contactE = new PersonEntity(contact);
                         PersonEntity contactMobileE = new PersonEntity(contactMobile);
@@ -283,12 +289,12 @@ namespace Quick_Dialing
                         Person contact = new Person();
                         contact.PersonName = c.DisplayName;
                         contact.MobileNumber = phoneNumber[0].PhoneNumber;
-                        contact.Pic_uri = c.GetPicture() != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
+                        contact.Pic_uri = picture != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
 
                         Person contactMobile = new Person();
                         contactMobile.PersonName = c.DisplayName;
                         contactMobile.MobileNumber = phoneNumber[1].PhoneNumber;
-                        contactMobile.Pic_uri = c.GetPicture() != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
+                        contactMobile.Pic_uri = picture != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
                         //创建两个联系人实体BindingPerson 
                         PersonEntity contactE = new PersonEntity(contact);
                         PersonEntity contactMobileE = new PersonEntity(contactMobile);
@@ -305,7 +311,7 @@ namespace Quick_Dialing
                         Person contact = new Person();
                         contact.PersonName = c.DisplayName;
                         contact.MobileNumber = phoneNumber[0].PhoneNumber;
-                        contact.Pic_uri = c.GetPicture() != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
+                        contact.Pic_uri = picture != null ? "Images\\" + c.DisplayName + ".jpg" : DefaultImge;
                         //创建一个联系人到实体BindingPerson 
                         PersonEntity contactE = new PersonEntity(contact);
                         this.PersonsList.Add(contactE);

@@ -18,7 +18,7 @@ namespace Quick_Dialing.Tests
             {
                 foreach (var (name, time, picture) in new[] {
                     ("999", new DateTime(2025, 9, 30, 10, 0, 0), "/Images/people_dark.png"),
-                    ("888", new DateTime(2025, 12, 1, 9, 0, 0), "/Images/people_dark.png"),
+                    ("888", new DateTime(2026, 1, 5, 9, 0, 0), "/Images/people_dark.png"),
                     ("Bob", now, "Images\\Bob.jpg") })
                     db.Records.InsertOnSubmit(new Record { PersonName = name, MobileNumber = name == "Bob" ? "5551234" : name, Time = time.ToString(), Pic_uri = picture });
                 db.SubmitChanges();
@@ -29,7 +29,7 @@ namespace Quick_Dialing.Tests
             Assert.Equal(new[] { "Bob", "888", "999" }, phone.Dialing().RecordsList.Select(r => r.Name));
             Assert.Contains(
                 $"  picture of {PhoneRun.Picture.Length} bytes | Bob | 5551234 | {AppResources.dialout}, {Weekday(now)} {now.ToShortTimeString()}\n" +
-                $"  /Images/people_dark.png | 888 | 888 | {AppResources.dialout}, {new DateTime(2025, 12, 1).ToShortDateString()}\n" +
+                $"  /Images/people_dark.png | 888 | 888 | {AppResources.dialout}, {new DateTime(2026, 1, 5).ToShortDateString()}\n" +
                 $"  /Images/people_dark.png | 999 | 999 | {AppResources.dialout}, {new DateTime(2025, 9, 30).ToShortDateString()}\n", phone.Screen());
         }
 

@@ -34,6 +34,11 @@ namespace Quick_Dialing.Tests
                 Assert.Equal(PhoneRun.Picture.Length, picture.Length);
             using (var db = new ToDataContext(ToDataContext.DBConnectionString))
                 Assert.Equal(6, db.Persons.Count());
+
+            // A picture that can't be written under the contact's name leaves the default picture.
+            phone = PhoneRun.Start(true, false, "Mom/Dad|4440001|bob.png");
+            Assert.StartsWith("message: ", Assert.Single(PhoneRun.Lines));
+            Assert.Equal(MainPage.DefaultImge, Assert.Single(phone.Dialing().PersonsList).Pic_uri);
         }
 
         [Fact]
@@ -135,6 +140,13 @@ namespace Quick_Dialing.Tests
             PhoneRun.Answers.Enqueue("ok");
             phone.Do("appbar " + AppResources.DeleteAllRecord);
             Assert.Empty(phone.Dialing().RecordsList);
+            Assert.Empty(PhoneRun.Records());
+
+            // A call to a listed contact is still pending in the database; it is deleted too.
+            phone.Do("select PivotDialing 0", "hold ImgDele");
+            phone.Dial("5551234");
+            PhoneRun.Answers.Enqueue("ok");
+            phone.Do("tap call", "select PivotDialing 1", "appbar " + AppResources.DeleteAllRecord);
             Assert.Empty(PhoneRun.Records());
         }
 
