@@ -58,7 +58,7 @@ namespace SolvaLor {
         /// <summary>
         /// Only the recipient is filled in; the user writes the subject and body.
         /// </summary>
-        private void csmmmooo_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void Support_Click(object sender, System.Windows.RoutedEventArgs e) {
             try {
                 EmailComposeTask emailComposeTask = new EmailComposeTask();
                 emailComposeTask.To = "support@appmaker.example";
@@ -67,7 +67,7 @@ namespace SolvaLor {
             }
         }
 
-        private void immmooo_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void Website_Click(object sender, System.Windows.RoutedEventArgs e) {
 
             try {
                 WebBrowserTask webBrowserTask = new WebBrowserTask();
@@ -81,7 +81,7 @@ namespace SolvaLor {
         /// The rest of the buttons each open one fixed social or feed page. Failures are ignored
         /// the same way as above.
         /// </summary>
-        private void button1_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void Flickr_Click(object sender, System.Windows.RoutedEventArgs e) {
             try {
 
                 WebBrowserTask webBrowserTask = new WebBrowserTask();
@@ -91,7 +91,7 @@ namespace SolvaLor {
             }
         }
 
-        private void button2_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void Feed_Click(object sender, System.Windows.RoutedEventArgs e) {
             try {
 
                 WebBrowserTask webBrowserTask = new WebBrowserTask();
@@ -101,7 +101,7 @@ namespace SolvaLor {
             }
         }
 
-        private void button3_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void YouTube_Click(object sender, System.Windows.RoutedEventArgs e) {
             try {
 
                 WebBrowserTask webBrowserTask = new WebBrowserTask();
@@ -111,7 +111,7 @@ namespace SolvaLor {
             }
         }
 
-        private void button4_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void Facebook_Click(object sender, System.Windows.RoutedEventArgs e) {
             try {
                 WebBrowserTask webBrowserTask = new WebBrowserTask();
                 webBrowserTask.URL = "http://www.facebook.com/pages/AppMaker/000000000";
@@ -120,7 +120,7 @@ namespace SolvaLor {
             }
         }
 
-        private void button5_Click(object sender, System.Windows.RoutedEventArgs e) {
+        private void Twitter_Click(object sender, System.Windows.RoutedEventArgs e) {
             try {
                 WebBrowserTask webBrowserTask = new WebBrowserTask();
                 webBrowserTask.URL = "http://www.twitter.com/appmaker";
