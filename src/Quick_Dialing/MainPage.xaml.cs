@@ -394,8 +394,8 @@ namespace Quick_Dialing
             // An exact match on the whole number is required here, while the search in
             // TextBoxNumber_TextChanged uses Contains. A partial match shown in the list is
             // therefore recorded under the raw number.
-            IEnumerable<PersonEntity> Person = from p in PersonsList where p.PhoneNumbers.Equals(TextBoxNumber.Text) select p;
-            if (Person.Count() == 0)//通过搜索拨号盘中的联系人判断该号码是否在拨号盘中 
+            IEnumerable<PersonEntity> matches = from p in PersonsList where p.PhoneNumbers.Equals(TextBoxNumber.Text) select p;
+            if (matches.Count() == 0)//通过搜索拨号盘中的联系人判断该号码是否在拨号盘中 
             {
                 r.Pic_uri = DefaultImge;
                 r.PersonName = TextBoxNumber.Text;
@@ -404,7 +404,7 @@ namespace Quick_Dialing
             {
                 // If several contacts share the number, the first one in list order supplies the
                 // name and picture.
-                PersonEntity per = Person.First();
+                PersonEntity per = matches.First();
                 r.PersonName = per.DisplayName;
                 r.Pic_uri = per.Pic_uri;
             }
@@ -501,17 +501,17 @@ namespace Quick_Dialing
                 try
                 {
                     PersonsList.Clear();
-                    var Person = from re in toDoDB.Persons select re;
-                    if (Person == null)
+                    var persons = from re in toDoDB.Persons select re;
+                    if (persons == null)
                     {
                         return;
                     }
                     // Contains matches the typed digits anywhere in the stored number, for example
                     // "345" matches "12345678".
-                    var result = from a in Person where a.MobileNumber.Contains(TextBoxNumber.Text) select a;
-                    foreach (var rori in result)
+                    var result = from a in persons where a.MobileNumber.Contains(TextBoxNumber.Text) select a;
+                    foreach (var match in result)
                     {
-                        PersonEntity person = new PersonEntity(rori);
+                        PersonEntity person = new PersonEntity(match);
                         PersonsList.Add(person);
                     }
                 }
