@@ -116,7 +116,7 @@ namespace Quick_Dialing {
                         } else {
                             // Only Sunday is left at this point, because the other six days were
                             // tested above.
-                            tempTime += Quick_Dialing.Resouces.AppResources.Sunday;;
+                            tempTime += Quick_Dialing.Resouces.AppResources.Sunday;
                         }
                         tempTime = tempTime + " " + newTime.ToShortTimeString();
                         return tempTime;

@@ -155,7 +155,7 @@ namespace Quick_Dialing
             AppBarAbout.Click += new EventHandler(AppBarAbout_Click);
             AppBarAbout.IsEnabled = true;
             //将按钮加入导航 
-            this.ApplicationBar.Buttons.Add(AppBarDeleteAll); ;
+            this.ApplicationBar.Buttons.Add(AppBarDeleteAll);
             this.ApplicationBar.MenuItems.Add(AppBarUpdateContacts);
             this.ApplicationBar.MenuItems.Add(AppBarAbout);
         }
@@ -342,7 +342,7 @@ namespace Quick_Dialing
             ProcStackp.Visibility = System.Windows.Visibility.Visible;
             // Records come newest first: RecordID grows with each insert, while Time is text that
             // would not sort by date.
-            var result = from a in (from todo in toDoDB.Records select todo) orderby a.RecordID descending select a;//倒序排列 
+            var result = from a in toDoDB.Records orderby a.RecordID descending select a;//倒序排列 
 
             // This guards against being called before OnNavigatedTo has created the collection.
             if (RecordsList == null)
@@ -439,10 +439,10 @@ namespace Quick_Dialing
         //点击退格图片 
         private void ImgDele_MouseEnter(object sender, MouseEventArgs e)
         {
-            if (TextBoxNumber.Text.ToString().Length > 0)
+            if (TextBoxNumber.Text.Length > 0)
             {//拨号框所有字符串从0到倒数第二个  
                 // This drops the last character, for example "1234" becomes "123".
-                TextBoxNumber.Text = TextBoxNumber.Text.ToString().Substring(0, TextBoxNumber.Text.ToString().Length - 1);
+                TextBoxNumber.Text = TextBoxNumber.Text.Substring(0, TextBoxNumber.Text.Length - 1);
             }
             if (TextBoxNumber.Text == "")
             {
